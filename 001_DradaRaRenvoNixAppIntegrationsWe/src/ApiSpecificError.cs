@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace DradaRa.RenvoNix.AppIntegrations.WebApi
+namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Contract.Exceptions
 {
     [DataContract]
     public class ApiSpecificError

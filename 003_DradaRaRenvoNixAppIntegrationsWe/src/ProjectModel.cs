@@ -175,4 +175,47 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi
         [DataMember(Name = "externalTag")]
         public string ExternalTag { get; set; }
     }
+
+    /// <summary>
+    /// Project as returned by the API, with its documents.
+    /// </summary>
+    [DataContract]
+    public sealed class ProjectModel
+    {
+        [DataMember(Name = "id")]
+        public Guid Id { get; set; }
+
+        [DataMember(Name = "name")]
+        public string Name { get; set; }
+
+        [DataMember(Name = "description")]
+        public string Description { get; set; }
+
+        [DataMember(Name = "deadline")]
+        public DateTime? Deadline { get; set; }
+
+        [DataMember(Name = "creationDate")]
+        public DateTime CreationDate { get; set; }
+
+        [DataMember(Name = "sourceLanguage")]
+        public string SourceLanguage { get; set; }
+
+        [DataMember(Name = "targetLanguages")]
+        public string[] TargetLanguages { get; set; }
+
+        /// <summary>
+        /// Free-form string, as AccountModel.Type is.
+        /// </summary>
+        [DataMember(Name = "status")]
+        public string Status { get; set; }
+
+        [DataMember(Name = "externalTag")]
+        public string ExternalTag { get; set; }
+
+        /// <summary>
+        /// One document per file and target language.
+        /// </summary>
+        [DataMember(Name = "documents")]
+        public DocumentModel[] Documents { get; set; }
+    }
 }

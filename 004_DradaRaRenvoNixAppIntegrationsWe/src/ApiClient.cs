@@ -1,4 +1,3 @@
-using DradaRa.RenvoNix.AppIntegrations.Contract.HttpClient;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Client.Logging;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Contract;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Contract.Exceptions;

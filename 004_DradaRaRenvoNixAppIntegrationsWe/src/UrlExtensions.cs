@@ -1,6 +1,6 @@
 using Flurl;
 
-namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
+namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client.Extensions
 {
     internal static class UrlExtensions
     {
