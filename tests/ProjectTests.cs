@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using DradaRa.Globalization.Bcp47;
 using DradaRa.RenvoNix.AppIntegrations.WebApi;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Client;
 using Newtonsoft.Json.Linq;
@@ -73,7 +72,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
         public async Task ProjectMemoriesAreReplacedBySetAndReturnedByGet()
         {
             var project = await StandIn.CreateProject(_client, "With memories", ["de-DE"], StandIn.File("a.txt", "one"));
-            var memory = new CreateTranslationMemoryModel { Name = "tm", SourceLanguage = LanguageTag.TryParse("en-US").Value, TargetLanguages = [LanguageTag.TryParse("de-DE").Value] };
+            var memory = new CreateTranslationMemoryModel { Name = "tm", SourceLanguage = TranslationMemoryTests.Tag("en-US"), TargetLanguages = [TranslationMemoryTests.Tag("de-DE")] };
             var first = await _client.TranslationMemories.CreateTranslationMemory(memory);
             var second = await _client.TranslationMemories.CreateTranslationMemory(memory);
 

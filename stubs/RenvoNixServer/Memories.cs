@@ -43,6 +43,12 @@ public sealed class MemoryStore(StandInSettings settings)
         {
             settings.CheckAccount(accountId);
             var model = await Wire.Body<CreateTranslationMemoryModel>(request) ?? throw Wire.Bad("A translation memory must be provided.");
+            var targets = model.TargetLanguages ?? [];
+            if (targets.Any(t => t.ToString() == ""))
+            {
+                throw Wire.Bad("A target language is no language tag.");
+            }
+
             var memory = new Memory
             {
                 Model = new TranslationMemoryModel
@@ -51,7 +57,7 @@ public sealed class MemoryStore(StandInSettings settings)
                     Name = string.IsNullOrWhiteSpace(model.Name) ? throw Wire.Bad("A translation memory name must be provided.") : model.Name,
                     Description = model.Description,
                     SourceLanguage = model.SourceLanguage.ToString() != "" ? model.SourceLanguage : throw Wire.Bad("A source language must be provided."),
-                    TargetLanguages = model.TargetLanguages?.All(t => t.ToString() != "") != false ? model.TargetLanguages ?? [] : throw Wire.Bad("A target language is no language tag."),
+                    TargetLanguages = targets,
                 },
             };
             _memories.Add(memory);
