@@ -64,7 +64,8 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
             await _client.Projects.AssignGroupToWorkflowStage(project.Id, "Editors", StageType.Editing, "de-DE");
             await _client.Documents.AssignFreelancersToDocument(german, 1, [standIn.Executive("Anna")]);
             await _client.Documents.TranslateDocument(german, StandIn.File("a.txt", "eins zwei drei vier"), true);
-            var statistics = await _client.Projects.GetCompletedWorkStatistics(project.Id);
+            var recorder = new Recorder();
+            var statistics = await standIn.Client(logger: recorder).Projects.GetCompletedWorkStatistics(project.Id);
 
             Assert.Equal([("Editors", 4), ("unassigned", 0)], await Executives(german, 2));
             Assert.Equal([("unassigned", 4)], await Executives(french, 2));
@@ -72,6 +73,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
                 [(standIn.Executive("Anna"), "Translation", 1, "de-DE", "assigned 4, completed 4"), (standIn.Executive("Editors"), "Editing", 2, "de-DE", "assigned 4, completed 4")],
                 statistics.OrderBy(s => s.StageNumber).Select(s => (s.Executive.Id, s.StageType, s.StageNumber, s.TargetLanguage, string.Join(", ", s.Total.Select(r => $"{r.Name} {r.Words}")))));
             Assert.All(statistics, s => Assert.Equal("a.txt", s.Documents.Single().Name));
+            Assert.Contains("\"documents\":[{\"statistics\":[{\"name\":\"assigned\",\"words\":4},{\"name\":\"completed\",\"words\":4}],\"name\":\"a.txt\"}]", recorder.ResponseContents.Single());
             await Assert.ThrowsAsync<NotFoundException>(() => _client.Projects.AssignGroupToWorkflowStage(project.Id, "Nobody", StageType.Editing));
         }
     }

@@ -49,6 +49,8 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
     {
         public List<string> Events { get; } = [];
 
+        public List<string> ResponseContents { get; } = [];
+
         public IHttpExchangeLogger GetExchangeLogger() => this;
 
         public void LogRequest(string request) => Events.Add("request");
@@ -57,7 +59,11 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
 
         public void LogResponse(string response) => Events.Add("response");
 
-        public void LogResponseContent(string responseContent) => Events.Add("response content");
+        public void LogResponseContent(string responseContent)
+        {
+            Events.Add("response content");
+            ResponseContents.Add(responseContent);
+        }
 
         public void ExchangeEnd() => Events.Add("end");
     }

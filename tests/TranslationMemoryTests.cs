@@ -66,7 +66,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client.Tests
             var pending = (await _memories.GetPendingTasks()).Single(t => t.TranslationMemoryId == memory);
             await _memories.RemoveSpecifyImportTask(pending.Id);
             var afterRemoval = await _memories.CheckMatches(Request("Close the door", false), memory);
-            await _memories.ImportTranslationMemory(memory, false, null, [StandIn.File("a.tmx", Tmx)]);
+            await _memories.ImportTranslationMemory(memory, false, StandIn.File("a.tmx", Tmx), []);
             var exact = await _memories.CheckMatches(Request("Close the door", false), memory);
             var fuzzy = await _memories.CheckMatches(Request("Press the blue button", true), memory);
             var notFuzzy = await _memories.CheckMatches(Request("Press the blue button", false), memory);

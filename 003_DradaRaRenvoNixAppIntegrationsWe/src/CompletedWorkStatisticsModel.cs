@@ -6,6 +6,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi
     /// <summary>
     /// Completed work statistics for one document.
     /// </summary>
+    [DataContract]
     public sealed class CompletedWorkStatisticsModel
     {
         /// <summary>

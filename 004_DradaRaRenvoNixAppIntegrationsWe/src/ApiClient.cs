@@ -97,8 +97,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
         {
             HttpResponseMessage response = await HttpClientExtensions.PostAsync(_client, uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
-            // The response is not disposed here because the body is still being read into T.
-            return await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            response.Dispose();
+            return result;
         }
 
         public async Task Put(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
@@ -112,7 +113,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
         {
             HttpResponseMessage response = await HttpClientExtensions.PutAsync(_client, uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
-            return await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            response.Dispose();
+            return result;
         }
 
         public async Task Get(string uri, CancellationToken cancellationToken = default(CancellationToken))
@@ -126,7 +129,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
         {
             HttpResponseMessage response = await _client.GetAsync(uri, cancellationToken);
             await ensureResponseIsValid(response);
-            return await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            response.Dispose();
+            return result;
         }
 
         /// <summary>
@@ -286,7 +291,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
             var response = await uploadFunc(uri, content, token);
             await ensureResponseIsValid(response);
             var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, this._formatters, token);
-
+            response.Dispose();
             return result;
         }
 
@@ -337,7 +342,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
                 else
                     contentType = String.Equals(Path.GetExtension(fileModel.Name), ".docx", StringComparison.InvariantCultureIgnoreCase)
                         ? "application/vnd.openxmlformats-officedocument.wordprocessingml.document"
-                        : "application/octetstream";
+                        : "application/octet-stream";
 
                 fileContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
                 content.Add(fileContent);

@@ -3,6 +3,7 @@ using System;
 using Flurl;
 using System.Threading;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Dynamic;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Contract;
@@ -80,9 +81,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
 				.SetQueryParam("replaceAllContent", replaceAllContent)
 				.SetQueryParamIfNotNull("accountId", accountId);
 
-            // Only files are uploaded; the tmxModel parameter is not used when building the
-            // request.
-            return _client.PostFiles<FileModel>(url, files, null, token);
+            // The memory file, when given, goes first, ahead of the other files.
+            var uploads = tmxModel == null ? files : new[] { tmxModel }.Concat(files ?? Array.Empty<FileModel>()).ToList();
+            return _client.PostFiles<FileModel>(url, uploads, null, token);
         }
 
         public Task<TranslationMemoryModel> GetMetaInfo(Guid tmId, Guid? accountId = null , CancellationToken token = default)
