@@ -47,8 +47,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client
         public Task<string> CreateInvoice(CreateInvoiceModel model, CancellationToken token = default)
         {
             // Creating an invoice posts to the bare "invoice" route with the model in the body.
-            var route = _route;
-            return _client.Post<string>(route, model, token);
+            return _client.Post<string>(_route, model, token);
         }
 
         /// <summary>
@@ -57,10 +56,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client
         /// <param name="model">Cancel invoice model</param>
         public Task CancelInvoice(CancelInvoiceModel model, CancellationToken token = default)
         {
-            var route = _route;
             // Cancelling uses DELETE on the same bare route, and the cancel model is sent as the
             // request body.
-            return _client.Delete(route, model, token);
+            return _client.Delete(_route, model, token);
         }
 
         /// <summary>

@@ -28,10 +28,9 @@ namespace DradaRa.RenvoNix.AppIntegrations.Client
         {
             // A LanguageTagConverter is registered with ApiClient, so language tag types in the
             // models go through this converter.
-            var languageTagConvertorArray = new[] { new LanguageTagConverter() };
             // Every route in the area clients is relative to this base, for example
             // "api/integration/v1/document/export".
-            var client = new ApiClient(config, "api/integration/v1/", customLoggerManager, languageTagConvertorArray);
+            var client = new ApiClient(config, "api/integration/v1/", customLoggerManager, new[] { new LanguageTagConverter() });
 
             // The properties have private setters, so these instances stay fixed for the life of
             // the object.

@@ -13,8 +13,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using HttpClientExtensions = System.Net.Http.HttpClientExtensions;
-using HttpContentExtensions = System.Net.Http.HttpContentExtensions;
 
 namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
 {
@@ -88,32 +86,32 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
 
         public async Task Post(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
         {
-            HttpResponseMessage response = await HttpClientExtensions.PostAsync(_client, uri, model, _jsonFormatter, cancellationToken);
+            HttpResponseMessage response = await _client.PostAsync(uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
             response.Dispose();
         }
 
         public async Task<T> Post<T>(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
         {
-            HttpResponseMessage response = await HttpClientExtensions.PostAsync(_client, uri, model, _jsonFormatter, cancellationToken);
+            HttpResponseMessage response = await _client.PostAsync(uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
-            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await response.Content.ReadAsAsync<T>(_formatters, cancellationToken);
             response.Dispose();
             return result;
         }
 
         public async Task Put(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
         {
-            HttpResponseMessage response = await HttpClientExtensions.PutAsync(_client, uri, model, _jsonFormatter, cancellationToken);
+            HttpResponseMessage response = await _client.PutAsync(uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
             response.Dispose();
         }
 
         public async Task<T> Put<T>(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
         {
-            HttpResponseMessage response = await HttpClientExtensions.PutAsync(_client, uri, model, _jsonFormatter, cancellationToken);
+            HttpResponseMessage response = await _client.PutAsync(uri, model, _jsonFormatter, cancellationToken);
             await ensureResponseIsValid(response);
-            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await response.Content.ReadAsAsync<T>(_formatters, cancellationToken);
             response.Dispose();
             return result;
         }
@@ -129,7 +127,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
         {
             HttpResponseMessage response = await _client.GetAsync(uri, cancellationToken);
             await ensureResponseIsValid(response);
-            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, _formatters, cancellationToken);
+            var result = await response.Content.ReadAsAsync<T>(_formatters, cancellationToken);
             response.Dispose();
             return result;
         }
@@ -200,8 +198,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
         /// </summary>
         public async Task Delete(string uri, object model, CancellationToken cancellationToken = default(CancellationToken))
         {
-            var httpMethod = HttpMethod.Delete;
-            var request = new HttpRequestMessage(httpMethod, uri)
+            var request = new HttpRequestMessage(HttpMethod.Delete, uri)
             {
                 Content = new ObjectContent(model.GetType(), model, _jsonFormatter)
             };
@@ -290,7 +287,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
 
             var response = await uploadFunc(uri, content, token);
             await ensureResponseIsValid(response);
-            var result = await HttpContentExtensions.ReadAsAsync<T>(response.Content, this._formatters, token);
+            var result = await response.Content.ReadAsAsync<T>(_formatters, token);
             response.Dispose();
             return result;
         }

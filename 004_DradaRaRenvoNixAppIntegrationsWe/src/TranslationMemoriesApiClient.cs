@@ -5,7 +5,6 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Dynamic;
 using DradaRa.RenvoNix.AppIntegrations.WebApi.Contract;
 
 namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
@@ -42,7 +41,7 @@ namespace DradaRa.RenvoNix.AppIntegrations.WebApi.Client
 				.AppendPathSegment("targets")
 				.SetQueryParamIfNotNull("accountId", accountId);
 			
-            return this._client.Put(url, targetLanguages, token);
+            return _client.Put(url, targetLanguages, token);
         }
 
         public Task DeleteTranslationMemory(Guid tmId, Guid? accountId = null , CancellationToken token = default)
